@@ -82,6 +82,7 @@ public class LevelStart : MonoBehaviour {
 		GUILayout.Label("Start Mission", "HeaderText");
 		if(GUILayout.Button("Start")) {
 			Global.isGameStarted = true;
+			Global.genObjs = true;
 			// Destroy removes only this component, not the GameObject or its AudioSource, so the
 			// voice is stopped first.
 			GetComponent<AudioSource>().Stop();			
