@@ -498,6 +498,8 @@ public class GamePlay : MonoBehaviour {
 				GetComponent<AudioSource>().PlayOneShot(buttonClick, 1);
 			
 			Global.isPause = true;			
+			itWasPaused = true;
+			BlurCam(Global.isPause);
 		}
 
 		topWeapon = 68;		
