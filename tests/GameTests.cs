@@ -63,10 +63,11 @@ public class GameTests : IDisposable
 		Assert.Contains("fb_description=startLevel 1", shown);
 		Assert.Contains("Briefing plays Mission1Voice", shown);
 		Assert.Equal(3f, Global.playerHealthReduceRatio);
+		AudioSource voice = Find<LevelStart>().GetComponent<AudioSource>();
 		Then(Start);
 		Assert.True(Global.isGameStarted && Global.genObjs);
 		Assert.Null(Find<LevelStart>());
-		Assert.False(Find<AudioSource>().gameObject.name == "Briefing" && Find<AudioSource>().isPlaying);
+		Assert.False(voice.isPlaying);
 	}
 
 	[Fact]
@@ -79,7 +80,7 @@ public class GameTests : IDisposable
 		Assert.Equal(1, Find<GunHanddle>().GunIndex);
 		Assert.True(AudioListener.pause);
 		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-		Assert.Contains("Ad shown: Google banner", output.ToString() + shown);
+		Assert.Contains("Ad shown: Google banner", shown);
 		Assert.Contains("\"Weapons/Gun0\" style GunButton", shown);
 	}
 
