@@ -171,7 +171,12 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public bool isPlaying;
-		public void Play() => isPlaying = clip;
+
+		public void Play()
+		{
+			isPlaying = clip;
+			Debug.Log($"{name} plays {clip}");
+		}
 	}
 
 	public static class RenderSettings
