@@ -54,9 +54,9 @@ namespace UnityEngine
 		{
 			Control("Window", Abs(r), text);
 			BeginGroup(r);
-			GUILayout.areas.Push(new GUILayout.Area { x = offset.x, y = offset.y, width = r.width });
+			GUILayout.BeginArea(new Rect(0, 0, r.width, r.height));
 			func(id);
-			GUILayout.areas.Pop();
+			GUILayout.EndArea();
 			EndGroup();
 			return r;
 		}

@@ -97,7 +97,6 @@ namespace UnityEngine
 		internal static void Awake(Component c)
 		{
 			pending.Remove(c);
-			c.awoken = true;
 			order.Add(c);
 			Send(c, "Awake");
 		}

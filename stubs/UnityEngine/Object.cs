@@ -42,7 +42,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject;
-		internal bool awoken, started;
+		internal bool started;
 		public Transform transform => gameObject.transform;
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 	}
@@ -94,7 +94,7 @@ namespace UnityEngine
 		{
 			c.gameObject = this;
 			c.name = name;
-			c.awoken = c.started = false;
+			c.started = false;
 			components.Add(c);
 			Host.pending.Add(c);
 			if (Host.inFrame) Host.Awake(c);
