@@ -130,8 +130,6 @@ public class GeneratePoints : MonoBehaviour {
 			RenderSettings.skybox = skb4;
 			InvokeRepeating ("WalkAndRun", 0f, Global.objGenerateTime);
 		}
-		Global.targetKill = Global.targetKill;
-		Global.targetHeadShots = Global.targetHeadShots;
 	}
 
 	private int totalObjs2Gen;
