@@ -130,7 +130,7 @@ public class GamePlay : MonoBehaviour {
 		selectedLevel = SecurePlayerPrefs.GetInt("selectedLevel", "1", Global.PASSWORD);
 		bestScore = SecurePlayerPrefs.GetInt("bestScore", "0", Global.PASSWORD);
 		// Sound is stored as "True"/"False". Any other value counts as off.
-		isSoundOn = SecurePlayerPrefs.GetString("MusicOn", "True", Global.PASSWORD) == "True" ? true : false;
+		isSoundOn = SecurePlayerPrefs.GetString("MusicOn", "True", Global.PASSWORD) == "True";
 		
 		if(isSoundOn)
 		{
@@ -155,8 +155,7 @@ public class GamePlay : MonoBehaviour {
 		googleMobileAdsScript.bannerView.Show();
 		
 		//To get purchased weapons from preferences
-		List<Weapon> tempWeapons = GetWeapon.WeaponsFromPreferences();
-		foreach(Weapon item in tempWeapons)
+		foreach(Weapon item in GetWeapon.WeaponsFromPreferences())
 		{
 			WeaponWraper weaponWraper =  new WeaponWraper();
 			weaponWraper.weapon = item;
@@ -194,8 +193,7 @@ public class GamePlay : MonoBehaviour {
 			isFirstTimeUpdate=false;
 			
 			//To change gun for game start
-			int tempSelectedGunIndex = SecurePlayerPrefs.GetInt("selectedGunIndex", "0", Global.PASSWORD);
-			gunHanddle.SwitchGun(tempSelectedGunIndex);
+			gunHanddle.SwitchGun(SecurePlayerPrefs.GetInt("selectedGunIndex", "0", Global.PASSWORD));
 		}
 		
 		// Health runs from 0 to 100, so dividing by 100 maps it to the bar's 0 to 1 range.
