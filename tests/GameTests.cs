@@ -1,5 +1,5 @@
-// Each job of shared/SCOPE.md through the example's scenes, the engine stand-in's frames and its
-// input, then the rules the jobs rest on. The tests share static state, so they run one at a time.
+// Each of the game's parts through the example's scenes, the engine stand-in's frames and its
+// input, then the rules they rest on. The tests share static state, so they run one at a time.
 using System;
 using System.Collections.Generic;
 using System.IO;
